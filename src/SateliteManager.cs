@@ -1,0 +1,47 @@
+using System;
+using UnityEngine;
+
+public class SateliteManager : MonoBehaviour {
+
+	private float starTime;
+	public GameObject prefab2;
+	private float starCreatSatelite;
+	private float maxStarCreatSatelite = 4;
+	private float minStarCreatSatelite = 2;
+	private float AItime = 0;
+
+	private bool previousBossFightValue  = false;
+
+	// Use this for initialization
+	void Start () {
+		starCreatSatelite = maxStarCreatSatelite;
+	}
+
+	// Update is called once per frame
+	void Update () {
+
+		// Satellites spawn only in game states 1 and 3.
+		if (Globals.currentGameState != 3 && Globals.currentGameState != 1) return;
+
+		AItime += Time.deltaTime;
+		starTime += Time.deltaTime;
+
+		if (starTime >= starCreatSatelite) {
+			GameObject newStarObject =(GameObject) Instantiate (prefab2, new Vector3 (transform.position.x, transform.position.y, transform.position.z), Quaternion.identity);
+			// The int Range gives x from -4 to 3. The new satellite is moved to this new spawner
+			// position.
+			transform.position = new Vector2 (UnityEngine.Random.Range (-4, 4), transform.position.y);
+			newStarObject.transform.position = transform.position;
+			starTime = 0;
+		}
+		// Every 5 s the interval drops by 0.5: 4, 3.5, 3, 2.5, then it stays at 2.
+		if (AItime >= 5) {
+			if(starCreatSatelite > minStarCreatSatelite)
+			{
+				starCreatSatelite -= 0.5f;
+			}
+			AItime =0;
+		}
+		previousBossFightValue = Globals.bossfight;
+	}
+}
