@@ -111,7 +111,7 @@ public class Camera {
 	public Vector3 ScreenToWorldPoint(Vector3 p) => new Vector3((p.x - Screen.width / 2f) / 100, (p.y - Screen.height / 2f) / 100, 0);
 }
 
-public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+public enum TouchPhase { Stationary, Ended }
 
 public struct Touch { public Vector2 position; public TouchPhase phase; }
 
