@@ -156,7 +156,7 @@ public class Movimientotito : MonoBehaviour {
 		{
 			rigidbody2D.gravityScale = 20;
 		}
-		// Cleared every frame. OnTriggerStay2D sets it again on each physics step while a trigger
+		// Cleared every frame. OnTriggerStay2D sets it again on each physics step while a laser beam
 		// overlaps.
 		isTouchingLazerBeam = false;
 
@@ -170,7 +170,7 @@ public class Movimientotito : MonoBehaviour {
 			{
 				pausedGsme = false;
 			}
-			if( Input.GetTouch(0).phase == TouchPhase.Ended && pauseButton.collider2D == Physics2D.OverlapPoint(touchLocation) && !pausedGsme) {
+			else if( Input.GetTouch(0).phase == TouchPhase.Ended && pauseButton.collider2D == Physics2D.OverlapPoint(touchLocation) && !pausedGsme) {
 				
 				pausedGsme = !pausedGsme;
 				
@@ -219,7 +219,7 @@ public class Movimientotito : MonoBehaviour {
 
 	void OnTriggerStay2D(Collider2D other)
 	{
-		isTouchingLazerBeam = true;
+		if(other.gameObject.tag == "LazerBeam") isTouchingLazerBeam = true;
 		if(other.name == "LazerGreen" &&  Globals.StarCounter > 0 )
 		{
 			// Stealing stops at 25% of the stars held on beam entry. Entering with 40 stars, one
