@@ -15,10 +15,10 @@ public class Movimientotito : MonoBehaviour {
 	public GUITexture leftTexture, rightTexture;
 	public GUIText lifecountertext;
 	public float axisvalue;
-	private GameObject background, grassyplains, alienZOMG, startcountertext;
+	private GameObject background, grassyplains, alienZOMG, starcountertext;
 	public GameObject pauseButton;
 	public GameObject muteButton, unmuteButton;
-	bool pausedGsme, isMusicMuted;
+	bool pausedGame, isMusicMuted;
 	private string[] hitSFXNames = new string[2];
 	private string[] warningSFXNames = new string[2];
 	public Font pauseFont;
@@ -35,10 +35,10 @@ public class Movimientotito : MonoBehaviour {
 		background = GameObject.Find("sky"); //find by unique identifyer
 		grassyplains = GameObject.Find("grass"); //find by unique identifyer
 		alienZOMG = GameObject.Find("alien2_0");
-		startcountertext = GameObject.Find("Starcounter");
+		starcountertext = GameObject.Find("Starcounter");
 		// Screen.width/7 is integer division before rounding, so a 700 px wide screen gives size
 		// 100.
-		startcountertext.guiText.fontSize = Mathf.RoundToInt(Screen.width/7);
+		starcountertext.guiText.fontSize = Mathf.RoundToInt(Screen.width/7);
 		GameObject obj= GameObject.Find("TopScore");
 		obj.guiText.fontSize = Mathf.RoundToInt(Screen.width/12);
 		obj.GetComponent<GUIText> ().text = "TopScore: " + Globals.TopScore.ToString ();
@@ -47,7 +47,7 @@ public class Movimientotito : MonoBehaviour {
 		hitSFXNames= new string[] {"SFX/aaagghhh","SFX/ooowwww"};
 		warningSFXNames= new string[] {"SFX/watchout","SFX/becarefull"};
 		// Shows "stars/target", where the target is the current boss threshold.
-		startcountertext.GetComponent<GUIText>().text = Globals.StarCounter.ToString() + "/" + Globals.scoreForBoss[Globals.nextScoreForBossIdx];
+		starcountertext.GetComponent<GUIText>().text = Globals.StarCounter.ToString() + "/" + Globals.scoreForBoss[Globals.nextScoreForBossIdx];
 		// State 0 at start; the spawners only act in states 1, 3 and not 4.
 		Globals.currentGameState = 0;
 	}
@@ -55,7 +55,7 @@ public class Movimientotito : MonoBehaviour {
 	// Update is called once per frame
 	void Update ()
 	{
-		if(!pausedGsme) {
+		if(!pausedGame) {
 			foreach(Touch touch in Input.touches)
 			{
 				// Only stationary touches in the bottom half steer: the left half gives -1 and the
@@ -131,7 +131,7 @@ public class Movimientotito : MonoBehaviour {
 		}
 
 		//implementar stop
-		if (pausedGsme) {
+		if (pausedGame) {
 			// This sets timeScale every frame, so the waitActive check below must come after it to
 			// keep the death freeze.
 			Time.timeScale = 0;
@@ -166,13 +166,13 @@ public class Movimientotito : MonoBehaviour {
 			Vector3 temp = Camera.main.ScreenToWorldPoint( Input.GetTouch(0).position );
 			Vector2 touchLocation = new Vector2(temp.x,temp.y);
 			// While paused, lifting any single touch resumes the game.
-			if( Input.GetTouch(0).phase == TouchPhase.Ended && pausedGsme)
+			if( Input.GetTouch(0).phase == TouchPhase.Ended && pausedGame)
 			{
-				pausedGsme = false;
+				pausedGame = false;
 			}
-			else if( Input.GetTouch(0).phase == TouchPhase.Ended && pauseButton.collider2D == Physics2D.OverlapPoint(touchLocation) && !pausedGsme) {
+			else if( Input.GetTouch(0).phase == TouchPhase.Ended && pauseButton.collider2D == Physics2D.OverlapPoint(touchLocation) && !pausedGame) {
 				
-				pausedGsme = !pausedGsme;
+				pausedGame = !pausedGame;
 				
 			}
 			// The unmute button is the one visible while music plays. Tapping it saves the volume
@@ -196,7 +196,7 @@ public class Movimientotito : MonoBehaviour {
 
 	//Pausa
 	void OnGUI() {
-		if(pausedGsme)
+		if(pausedGame)
 		{
 			// Dims the whole screen with an 80% opaque black overlay.
 			GUI.DrawTexture(new Rect(0f,0f,Screen.width, Screen.height), Globals.MakeTex(1,1,new Color(0f,0f,0f,0.8f)));
@@ -232,9 +232,9 @@ public class Movimientotito : MonoBehaviour {
 			rigidbody2D.gravityScale = -20;
 			// Briefly shows only the count, in red and larger. Each call starts another WaitText,
 			// which restores the display after 2 s.
-			startcountertext.GetComponent<GUIText>().text = Globals.StarCounter.ToString();
-			startcountertext.guiText.fontSize = Mathf.RoundToInt(Screen.width/5);
-			startcountertext.guiText.color = Color.red;
+			starcountertext.GetComponent<GUIText>().text = Globals.StarCounter.ToString();
+			starcountertext.guiText.fontSize = Mathf.RoundToInt(Screen.width/5);
+			starcountertext.guiText.color = Color.red;
 			StartCoroutine(WaitText(2.0f));
 		}
 	}
@@ -280,8 +280,8 @@ public class Movimientotito : MonoBehaviour {
 		{
 			yield return null;
 		}
-		startcountertext.guiText.color = Color.white;
-		startcountertext.guiText.fontSize = Mathf.RoundToInt(Screen.width/7);
-		startcountertext.GetComponent<GUIText>().text = Globals.StarCounter.ToString() + "/" + Globals.scoreForBoss[Globals.nextScoreForBossIdx];
+		starcountertext.guiText.color = Color.white;
+		starcountertext.guiText.fontSize = Mathf.RoundToInt(Screen.width/7);
+		starcountertext.GetComponent<GUIText>().text = Globals.StarCounter.ToString() + "/" + Globals.scoreForBoss[Globals.nextScoreForBossIdx];
 	}
 }
