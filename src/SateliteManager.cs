@@ -27,7 +27,7 @@ public class SateliteManager : MonoBehaviour {
 		starTime += Time.deltaTime;
 
 		if (starTime >= starCreatSatelite) {
-			GameObject newStarObject =(GameObject) Instantiate (prefab2, new Vector3 (transform.position.x, transform.position.y, transform.position.z), Quaternion.identity);
+			GameObject newStarObject =(GameObject) Instantiate (prefab2, transform.position, Quaternion.identity);
 			// The int Range gives x from -4 to 3. The new satellite is moved to this new spawner
 			// position.
 			transform.position = new Vector2 (UnityEngine.Random.Range (-4, 4), transform.position.y);

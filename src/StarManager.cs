@@ -30,7 +30,7 @@ public class StarManager : MonoBehaviour {
 		starTime += Time.deltaTime;
 		AItime += Time.deltaTime;
 		if (starTime >= starCreatSpeed) { //if timmer is in certain amount then create star
-			starObject= (GameObject) Instantiate (prefab, new Vector3 (transform.position.x, transform.position.y, transform.position.z), Quaternion.identity);
+			starObject= (GameObject) Instantiate (prefab, transform.position, Quaternion.identity);
 			Globals.count++;
 			starTime = 0;
 		}
