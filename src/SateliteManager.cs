@@ -3,18 +3,18 @@ using UnityEngine;
 
 public class SateliteManager : MonoBehaviour {
 
-	private float starTime;
+	private float sateliteTime;
 	public GameObject prefab2;
-	private float starCreatSatelite;
-	private float maxStarCreatSatelite = 4;
-	private float minStarCreatSatelite = 2;
+	private float sateliteCreationInSeconds;
+	private float maxSateliteCreationInSeconds = 4;
+	private float minSateliteCreationInSeconds = 2;
 	private float AItime = 0;
 
 	private bool previousBossFightValue  = false;
 
 	// Use this for initialization
 	void Start () {
-		starCreatSatelite = maxStarCreatSatelite;
+		sateliteCreationInSeconds = maxSateliteCreationInSeconds;
 	}
 
 	// Update is called once per frame
@@ -24,21 +24,21 @@ public class SateliteManager : MonoBehaviour {
 		if (Globals.currentGameState != 3 && Globals.currentGameState != 1) return;
 
 		AItime += Time.deltaTime;
-		starTime += Time.deltaTime;
+		sateliteTime += Time.deltaTime;
 
-		if (starTime >= starCreatSatelite) {
-			GameObject newStarObject =(GameObject) Instantiate (prefab2, transform.position, Quaternion.identity);
+		if (sateliteTime >= sateliteCreationInSeconds) {
+			GameObject newSatelite =(GameObject) Instantiate (prefab2, transform.position, Quaternion.identity);
 			// The int Range gives x from -4 to 3. The new satellite is moved to this new spawner
 			// position.
 			transform.position = new Vector2 (UnityEngine.Random.Range (-4, 4), transform.position.y);
-			newStarObject.transform.position = transform.position;
-			starTime = 0;
+			newSatelite.transform.position = transform.position;
+			sateliteTime = 0;
 		}
 		// Every 5 s the interval drops by 0.5: 4, 3.5, 3, 2.5, then it stays at 2.
 		if (AItime >= 5) {
-			if(starCreatSatelite > minStarCreatSatelite)
+			if(sateliteCreationInSeconds > minSateliteCreationInSeconds)
 			{
-				starCreatSatelite -= 0.5f;
+				sateliteCreationInSeconds -= 0.5f;
 			}
 			AItime =0;
 		}
