@@ -170,7 +170,7 @@ public class Movimientotito : MonoBehaviour {
 			{
 				pausedGame = false;
 			}
-			else if( Input.GetTouch(0).phase == TouchPhase.Ended && pauseButton.collider2D == Physics2D.OverlapPoint(touchLocation) && !pausedGame) {
+			else if( Input.GetTouch(0).phase == TouchPhase.Ended && pauseButton.collider2D == Physics2D.OverlapPoint(touchLocation)) {
 				
 				pausedGame = !pausedGame;
 				
