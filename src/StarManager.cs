@@ -5,7 +5,7 @@ public class StarManager : MonoBehaviour {
 
     public GameObject prefab;
 
-	private float starTime, starCreationInSeconds = 2f;
+	private float starTime, starCreatSpeed = 2f;
 	Animator  anim;
 	private float AItime = 0;
 	private int randState;
@@ -29,7 +29,7 @@ public class StarManager : MonoBehaviour {
 
 		starTime += Time.deltaTime;
 		AItime += Time.deltaTime;
-		if (starTime >= starCreationInSeconds) { //if timmer is in certain amount then create star
+		if (starTime >= starCreatSpeed) { //if timmer is in certain amount then create star
 			starObject= (GameObject) Instantiate (prefab, transform.position, Quaternion.identity);
 			Globals.count++;
 			starTime = 0;
@@ -37,7 +37,7 @@ public class StarManager : MonoBehaviour {
 		if (AItime >= 5) {
 			// Once the interval is at or below 1 s, the animator picks a random state from 0 to 3
 			// instead of moving the spawner. The int Range for x gives -3 to 2.
-			if(starCreationInSeconds <= 1)
+			if(starCreatSpeed <= 1)
 			{
 				randState= UnityEngine.Random.Range (0, 4);
 				anim.SetInteger ("StateId", randState);
@@ -49,15 +49,15 @@ public class StarManager : MonoBehaviour {
 			// Clauses are joined by OR, so any count under 200 meets the fourth clause. The
 			// interval keeps falling by 0.05 down to 0.25, about 35 steps or 175 s. Exactly 200
 			// matches no clause.
-			if((Globals.StarCounter < 50 && starCreationInSeconds > 1.5f)
-				|| (Globals.StarCounter < 100 && starCreationInSeconds > 1f)
-				|| (Globals.StarCounter < 150 && starCreationInSeconds > 0.5f)
-				|| (Globals.StarCounter < 200 && starCreationInSeconds > 0.25f)
-				|| (Globals.StarCounter > 200 && starCreationInSeconds > 0.15f))
+			if((Globals.StarCounter < 50 && starCreatSpeed > 1.5f)
+				|| (Globals.StarCounter < 100 && starCreatSpeed > 1f)
+				|| (Globals.StarCounter < 150 && starCreatSpeed > 0.5f)
+				|| (Globals.StarCounter < 200 && starCreatSpeed > 0.25f)
+				|| (Globals.StarCounter > 200 && starCreatSpeed > 0.15f))
 			{
-				starCreationInSeconds -= 0.05f;  
+				starCreatSpeed -= 0.05f;  
 				// Publishes the current spawn interval through Globals.
-				Globals.starCreationInSeconds = starCreationInSeconds;
+				Globals.starCreationInSeconds = starCreatSpeed;
 			}
 
 			AItime =0;
